@@ -630,6 +630,7 @@ public class GameCtrl : MonoBehaviour
                 if(rot == 180)
                 {
                     transform.localEulerAngles = new Vector3(0, 0, 0);
+                    rot = 0;
                 }
 
                 haveGrounded = false;
@@ -640,6 +641,7 @@ public class GameCtrl : MonoBehaviour
 
 
                 moveDirection = transform.TransformDirection(Vector3.forward);
+                startPos = transform.position;
                 setEndPos();
 
                 AudioSource.PlayClipAtPoint(jumpClip, this.transform.position);
@@ -977,6 +979,8 @@ public class GameCtrl : MonoBehaviour
         }
 
         Global.score = score;
+
+        Social.ReportScore(score, "YOUR_LEADERBOARD_ID", upOver);
     }
 
     void upOver(bool success)

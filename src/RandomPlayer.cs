@@ -4,7 +4,7 @@ public class RandomPlayer : MonoBehaviour
 {
     public GameObject[] players;
 
-    public FollowTarget follow;
+    public SmoothFollow follow;
 
     void Awake()
     {

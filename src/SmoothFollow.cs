@@ -3,7 +3,7 @@ using UnityEngine;
 public class SmoothFollow : MonoBehaviour
 {
     [SerializeField]
-    private Transform target;
+    public Transform target;
 
     [SerializeField]
     private float rotationDamping;

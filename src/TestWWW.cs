@@ -17,7 +17,7 @@ public class TestWWW : MonoBehaviour
     public Button close;
     string url;
     string filePath;
-    string fileUrl = "http://203.0.113.10/lv1/road/";
+    public string fileUrl = "http://203.0.113.10/lv1/road/";
     public UICtrl ui;
 
     void Start()
@@ -185,7 +185,7 @@ public class TestWWW : MonoBehaviour
         if (File.Exists(filePath))
         {
             Debug.Log("文件已存在");
-            StartCoroutine(LoadImg(filePath, false));
+            StartCoroutine(LoadImg("file://" + filePath, false));
         }
         else
         {

@@ -38,6 +38,7 @@ public class UICtrl : MonoBehaviour
     {
         showNum(0);
         AudioManager.Instance.Play("bg");
+        Social.localUser.Authenticate(HandleAuthenticated);
         goBtn.onClick.AddListener(() =>
         {
             clickGo();
@@ -256,6 +257,7 @@ public class UICtrl : MonoBehaviour
 
     public void showXY(string s)
     {
+        dtxt.text = s;
     }
 
 }
