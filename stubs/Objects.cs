@@ -40,7 +40,7 @@ namespace UnityEngine
         public int layer;
         // A prefab is not in the scene: it runs nothing and no tag finds it until it is instantiated.
         public bool prefab;
-        internal bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
         internal List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
 
