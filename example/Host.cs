@@ -22,12 +22,15 @@ public static class Host
     {
         if (args.Length > 0) adServer = args[0];
         Load();
+        Transform man = GameObject.FindWithTag("Man").transform;
+        Console.WriteLine("> " + man.name + " is playing, with " + string.Join(", ", Enumerable.Range(0, man.childCount).Select(i => man.GetChild(i).name)));
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
             Command(line);
-            GameObject man = GameObject.FindWithTag("Man");
-            Console.WriteLine("> player " + man.transform.position + " score " + Digits(ui.pos1));
+            man = GameObject.FindWithTag("Man").transform;
+            Console.WriteLine("> player " + man.position + " yaw " + (int)man.localEulerAngles.y + " score " + Digits(ui.pos1)
+                + (ui.overPanle.activeSelf ? " over " + Digits(ui.pos_1) + " best " + Digits(ui.pos_2) : "") + " camera " + Camera.main.transform.position);
         }
     }
 
