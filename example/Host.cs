@@ -201,6 +201,7 @@ public static class Host
         GameCtrl game = man.AddComponent<GameCtrl>();
         Blank(game, n => new AudioClip { name = n });
         Blank(game, n => Make(n, null, "Untagged", true));
+        // lastRoad is the game's own state, not a prefab.
         game.lastRoad = null;
         game.starPrefab = Pickup("star", "Star");
         game.superPrefab = Pickup("super", "Super");

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         // A destroyed object compares equal to null and tests false, as in the engine.
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
-        public static bool operator ==(Object a, Object b) { bool liveA = a, liveB = b; return liveA || liveB ? ReferenceEquals(a, b) : true; }
+        public static bool operator ==(Object a, Object b) { bool liveA = a, liveB = b; return (!liveA && !liveB) || ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
