@@ -3,7 +3,6 @@
 // destroyed stops.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

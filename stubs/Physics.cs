@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public Bounds bounds { get { return new Bounds(transform.position + center, size); } }
 
-        internal static IEnumerable<Collider> InScene()
+        internal static Collider[] InScene()
         {
             return Engine.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
         }
@@ -67,7 +67,7 @@ namespace UnityEngine
         // OnTriggerEnter goes to a controller's object when it starts to overlap a trigger.
         internal static void StepTriggers()
         {
-            Collider[] all = InScene().ToArray();
+            Collider[] all = InScene();
             foreach (CharacterController cc in all.OfType<CharacterController>())
             {
                 HashSet<Collider> now = new HashSet<Collider>(all.Where(c => c.isTrigger && c.Overlaps(cc.bounds, 0)));
