@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Reads a tab-separated ad list from the server, picks one random enabled "ad_admob" row and shows
-/// its picture as a house ad. Every failure path before a picture is chosen ends in closeAd, which
+/// its picture as a house ad. Every failure path, the picture's download too, ends in closeAd, which
 /// removes the ad panel and creates the banner.
 /// </summary>
 public class TestWWW : MonoBehaviour
@@ -202,6 +202,7 @@ public class TestWWW : MonoBehaviour
         if (www.error != null)
         {
             print("error");
+            closeAd();
         }
         else
         {

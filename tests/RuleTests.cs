@@ -93,17 +93,19 @@ public class RuleTests : Play
         Directory.CreateDirectory(Path.Combine(folder, "lv1", "road"));
         File.WriteAllText(Path.Combine(folder, "lv1", "road", "sys_advertise.txt"),
             "ad_admob\tad_04.png\thttps://example.com/header\t1\nad_admob\tad_04.png\nad_banner\tad_04.png\thttps://example.com/b\t1\nad_admob\tad_04.png\thttps://example.com/off\t0\n");
+        Directory.CreateDirectory(Path.Combine(folder, "unserved"));
+        File.WriteAllText(Path.Combine(folder, "unserved", "sys_advertise.txt"), "type\tpicture\tlink\tenabled\nad_admob\tad_09.png\thttps://example.com/apps/ad09\t1\n");
         using (AdServer server = new AdServer(folder))
         {
-            foreach (var failure in new[] { new { path = "lv1/road/", network = true, says = "--------al:0---" }, new { path = "missing/", network = true, says = "---:404" }, new { path = "lv1/road/", network = false, says = "-----click--------" } })
+            foreach (var failure in new[] { new { path = "lv1/road/", fetches = 1, says = "--------al:0---" }, new { path = "missing/", fetches = 1, says = "---:404" }, new { path = "lv1/road/", fetches = 0, says = "-----click--------" }, new { path = "unserved/", fetches = 2, says = "error" } })
             {
                 int requests = server.requests;
                 Host.adServer = server.url + failure.path;
-                Start(failure.network);
+                Start(failure.fetches > 0);
                 Assert.Contains(failure.says, Log);
                 Assert.Contains("AdMob: createBanner", Log);
                 Assert.False(Host.ui.selfadUI);
-                Assert.Equal(failure.network ? requests + 1 : requests, server.requests);
+                Assert.Equal(requests + failure.fetches, server.requests);
             }
         }
     }
