@@ -62,7 +62,7 @@ public class GameCtrl : MonoBehaviour
     private float leftSide = -8; //左侧边界 超出就游泳
     private float rightSide = 20; //右侧边界 超出就游泳
 
-    int setp = 4;
+    int step = 4;
 
     bool canClick = true;
     bool gameOver;
@@ -564,16 +564,16 @@ public class GameCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// This snaps z to a multiple of setp so that landings stay on the grid. For example, z 7.6
+    /// This snaps z to a multiple of step so that landings stay on the grid. For example, z 7.6
     /// becomes 8.
     /// </summary>
     void checkXZ()
     {
         Vector3 p = transform.position;
 
-        if(p.z % setp !=0)
+        if(p.z % step !=0)
         {
-            p.z = Mathf.RoundToInt(p.z / setp) * setp;
+            p.z = Mathf.RoundToInt(p.z / step) * step;
         }
 
         transform.position = p;
@@ -685,19 +685,19 @@ public class GameCtrl : MonoBehaviour
 
         if (angle == 0)
         {
-            endPos = new Vector3((int)startPos.x, y, (int)startPos.z + setp);
+            endPos = new Vector3((int)startPos.x, y, (int)startPos.z + step);
         }
         else if (angle == 180)
         {
-            endPos = new Vector3((int)startPos.x, y, (int)startPos.z - setp);
+            endPos = new Vector3((int)startPos.x, y, (int)startPos.z - step);
         }
         else if (angle == 90)
         {
-            endPos = new Vector3((int)startPos.x + setp, y, (int)startPos.z);
+            endPos = new Vector3((int)startPos.x + step, y, (int)startPos.z);
         }
         else if (angle == 270)
         {
-            endPos = new Vector3((int)startPos.x - setp, y, (int)startPos.z);
+            endPos = new Vector3((int)startPos.x - step, y, (int)startPos.z);
         }
     }
 
