@@ -430,12 +430,12 @@ public class GameCtrl : MonoBehaviour
 
         for (int m = 0; m < num; m++)
         {
-            GameObject coin = Instantiate(starPrefab);
-            coin.transform.SetParent(father);
+            GameObject star = Instantiate(starPrefab);
+            star.transform.SetParent(father);
 
             // The x position is a multiple of 4 between -4 and 16, which keeps the pickup on the
             // hop grid.
-            coin.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
+            star.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
         }
     }
 
@@ -445,10 +445,10 @@ public class GameCtrl : MonoBehaviour
 
         for (int m = 0; m < num; m++)
         {
-            GameObject coin = Instantiate(superPrefab);
-            coin.transform.SetParent(father);
+            GameObject super = Instantiate(superPrefab);
+            super.transform.SetParent(father);
 
-            coin.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
+            super.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
         }
     }
 
@@ -835,11 +835,11 @@ public class GameCtrl : MonoBehaviour
         else if (collider.tag == "Coin")
         {
             //金币------------
-            GameObject coin = Instantiate(goldEffPrefab);
+            GameObject goldEff = Instantiate(goldEffPrefab);
 
-            coin.transform.position = transform.position;
+            goldEff.transform.position = transform.position;
 
-            Destroy(coin, 3);
+            Destroy(goldEff, 3);
 
             AudioSource.PlayClipAtPoint(starClip, this.transform.position);
 
@@ -859,11 +859,11 @@ public class GameCtrl : MonoBehaviour
         {
             AudioSource.PlayClipAtPoint(citieClip, this.transform.position);
             //金币------------
-            GameObject coin = Instantiate(goldEffPrefab);
+            GameObject goldEff = Instantiate(goldEffPrefab);
 
-            coin.transform.position = transform.position;
+            goldEff.transform.position = transform.position;
 
-            Destroy(coin, 3);
+            Destroy(goldEff, 3);
 
             // A Star pulls every coin within 20 units toward the player.
             getAllCoin();
@@ -874,11 +874,11 @@ public class GameCtrl : MonoBehaviour
         {
             AudioSource.PlayClipAtPoint(superClip, this.transform.position);
             //金币------------
-            GameObject coin = Instantiate(goldEffPrefab);
+            GameObject goldEff = Instantiate(goldEffPrefab);
 
-            coin.transform.position = transform.position;
+            goldEff.transform.position = transform.position;
 
-            Destroy(coin, 3);
+            Destroy(goldEff, 3);
 
             inSuper = true;
 
@@ -902,9 +902,9 @@ public class GameCtrl : MonoBehaviour
         AudioSource.PlayClipAtPoint(waterClip, this.transform.position);
 
         //水花!
-        GameObject coin = Instantiate(waterPrefab);
-        coin.transform.position = transform.position;
-        Destroy(coin, 5);
+        GameObject splash = Instantiate(waterPrefab);
+        splash.transform.position = transform.position;
+        Destroy(splash, 5);
 
         //向下 缓慢移动
         transform.DOMoveY(-2, 0.5f);
