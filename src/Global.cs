@@ -50,7 +50,7 @@ public class Global : MonoBehaviour
 
         if (childCount > 0)
         {
-            center /= (float)childCount;
+            center /= childCount;
         }
 
         bounds.center = center;

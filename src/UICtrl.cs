@@ -173,7 +173,7 @@ public class UICtrl : MonoBehaviour
         foreach (char c in nums)
         {
             int one = int.Parse(c.ToString());
-            GameObject tile = (GameObject)Instantiate(numList[one]);
+            GameObject tile = Instantiate(numList[one]);
             Image im = tile.GetComponent<Image>();
             tile.transform.SetParent(pos1);
             tile.transform.localPosition = new Vector3(allw, pos1.localPosition.y, 0f);
@@ -231,7 +231,7 @@ public class UICtrl : MonoBehaviour
         foreach (char c in nums)
         {
             int one = int.Parse(c.ToString());
-            GameObject tile = (GameObject)Instantiate(numList[one]);
+            GameObject tile = Instantiate(numList[one]);
             Image im = tile.GetComponent<Image>();
             tile.transform.SetParent(p);
             tile.transform.localPosition = new Vector3(allw, pos1.localPosition.y, 0f);
