@@ -175,9 +175,7 @@ public class GameCtrl : MonoBehaviour
             if (tran.tag == "CarPos")
             {
                 //大车的速度快 数量少
-                int ran = Random.Range(0, 100);
-
-                if (ran < 10)
+                if (Random.Range(0, 100) < 10)
                 {
                     addFastCarInPos(tran.position.z, road.transform);
                 }
@@ -190,10 +188,8 @@ public class GameCtrl : MonoBehaviour
                     addRandomBigCarInPos(tran.position.z, road.transform);
                 }
 
-                int ran2 = Random.Range(0, 100);
-
                 //添加金币
-                if (ran2 < 50)
+                if (Random.Range(0, 100) < 50)
                 {
                     addGold(tran.position.z, road.transform);
                 }
@@ -201,17 +197,13 @@ public class GameCtrl : MonoBehaviour
                 //--------------------------
                 if (!has_star_obj)
                 {
-                    int ran_1 = Random.Range(0, 100);
-
-                    if (ran_1 < 50)
+                    if (Random.Range(0, 100) < 50)
                     {
                         has_star_obj = true;
                         addStar(tran.position.z, road.transform);
                     }
 
-                    int ran_2 = Random.Range(0, 100);
-
-                    if (ran_2 < 50)
+                    if (Random.Range(0, 100) < 50)
                     {
                         addSuper(tran.position.z, road.transform);
                     }
@@ -484,8 +476,6 @@ public class GameCtrl : MonoBehaviour
             return;
         }
 
-        float rot_y = transform.localRotation.y;
-
         if (direction == FingerGestures.SwipeDirection.Right)
         {
             transform.localEulerAngles = new Vector3(0, 90, 0);
@@ -535,8 +525,6 @@ public class GameCtrl : MonoBehaviour
         if (!chat_ctrl.isGrounded)
         {
             transform.position = Vector3.MoveTowards(transform.position, endPos, 0.2f);
-     
-            float dis = Vector3.Distance(transform.position, endPos);
 
             //如果起跳后已经落地
             if (chat_ctrl.isGrounded)
@@ -730,7 +718,7 @@ public class GameCtrl : MonoBehaviour
     {
         for(int m = 0; m < 5; m++)
         {
-            GameObject car = Instantiate(carList[Random.Range(0, carList.Length)]);
+            Instantiate(carList[Random.Range(0, carList.Length)]);
         }
     }
 
@@ -739,8 +727,6 @@ public class GameCtrl : MonoBehaviour
     /// </summary>
     void addRandomCar()
     {
-        int[] reL = new int[4] { 0, 0, 0, 0 };
-
         int carNum = Random.Range(7, 12);
 
         for (int m = 0; m < carNum; m++)
@@ -759,23 +745,17 @@ public class GameCtrl : MonoBehaviour
             int dir = Random.Range(2, 4);
             carNpc.dir = dir;
 
-            int y = Random.Range(15, 20); //汽车之间的间距
-
             if (dir == 2)
             {
                 Car.transform.Rotate(0, 90, 0);
 
                 Car.transform.position = new Vector3(Random.Range(6, 10), 0, Random.Range(0, 40));
-
-                reL[2]++;
             }
             else if (dir == 3)
             {
                 Car.transform.Rotate(0, -90, 0);
 
                 Car.transform.position = new Vector3(Random.Range(-6, -10), 0, Random.Range(0, 40));
-
-                reL[3]++;
             }
         }
     }

@@ -31,8 +31,7 @@ public class TestWWW : MonoBehaviour
         }
         close.onClick.AddListener(() => { closeAd(); });
         img.onClick.AddListener(() => { goUrl(); });
-        bool b = GetNetWorkState();
-        if (b)
+        if (GetNetWorkState())
         {
             StartCoroutine(LoadTxt());
         }
@@ -93,8 +92,7 @@ public class TestWWW : MonoBehaviour
         }
         else
         {
-            string str = www.text;
-            doWithTxt(str);
+            doWithTxt(www.text);
         }
     }
 

@@ -194,8 +194,7 @@ public class UICtrl : MonoBehaviour
         // during this loop.
         for (int i = 0; i < parentObj.childCount; i++)
         {
-            GameObject tile = parentObj.GetChild(i).gameObject;
-            Destroy(tile);
+            Destroy(parentObj.GetChild(i).gameObject);
         }
     }
 
