@@ -397,7 +397,7 @@ public class GameCtrl : MonoBehaviour
         // or x 4 and are spaced 4 apart.
         int num = Random.Range(1, 3);
 
-        int dis = -(num / 2 - 1) * 4;
+        int dis = -(num / 2 - 1) * step;
 
         for (int m = 0; m < num; m++)
         {
@@ -407,9 +407,9 @@ public class GameCtrl : MonoBehaviour
 
             // Random.Range(-1, 1) returns -1 or 0, so a coin sits either on the lane or one step
             // of 4 before it.
-            coin.transform.position = new Vector3(dis, 1.5f, z + Random.Range(-1, 1) * 4);
+            coin.transform.position = new Vector3(dis, 1.5f, z + Random.Range(-1, 1) * step);
 
-            dis += 4;
+            dis += step;
         }
     }
 
@@ -427,7 +427,7 @@ public class GameCtrl : MonoBehaviour
 
             // The x position is a multiple of 4 between -4 and 16, which keeps the pickup on the
             // hop grid.
-            star.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
+            star.transform.position = new Vector3(Random.Range(-1, 5) * step, 1.5f, z + Random.Range(-1, 1) * step);
         }
     }
 
@@ -440,7 +440,7 @@ public class GameCtrl : MonoBehaviour
             GameObject super = Instantiate(superPrefab);
             super.transform.SetParent(father);
 
-            super.transform.position = new Vector3(Random.Range(-1, 5) * 4, 1.5f, z + Random.Range(-1, 1) * 4);
+            super.transform.position = new Vector3(Random.Range(-1, 5) * step, 1.5f, z + Random.Range(-1, 1) * step);
         }
     }
 
