@@ -98,45 +98,45 @@ public class TestWWW : MonoBehaviour
 
     void doWithTxt(string s)
     {
-        string[] ss = s.Split('\n');
-        print("len:" + ss.Length);
-        ArrayList li = new ArrayList();
+        string[] lines = s.Split('\n');
+        print("len:" + lines.Length);
+        ArrayList rows = new ArrayList();
         // Starts at 1, so the first line of the file is never treated as an ad row.
-        for (int i = 1; i < ss.Length; i++)
+        for (int i = 1; i < lines.Length; i++)
         {
-            string[] line = ss[i].Split('\t');
+            string[] columns = lines[i].Split('\t');
             // A usable row needs at least four columns: type, picture name, link, and an enabled
             // flag of "1".
-            if (line.Length < 4)
+            if (columns.Length < 4)
             {
                 continue;
             }
-			if (line[0] == "ad_admob" && line[3]=="1")
+			if (columns[0] == "ad_admob" && columns[3]=="1")
             {
-                li.Add(line);
-                print(i + "--------------" + line [1]);
+                rows.Add(columns);
+                print(i + "--------------" + columns [1]);
             }
         }
-        print("--------al:" + li.Count + "---");
-        if (li.Count > 0)
+        print("--------al:" + rows.Count + "---");
+        if (rows.Count > 0)
         {
             // The int overload of Random.Range excludes its upper bound, so the index stays within
             // 0..Count-1.
-            string[] realS = (string[])li[UnityEngine.Random.Range(0,li.Count)];
-            url = realS[2];
-            string pic = realS[1];
+            string[] row = (string[])rows[UnityEngine.Random.Range(0,rows.Count)];
+            url = row[2];
+            string pic = row[1];
             print("-----pic------:" + pic);
             // Resources.Load takes names without an extension, so "ad_04.png" becomes "ad_04". A
             // sprite bundled under that name is used before any download.
             int dot = pic.IndexOf(".");
             string localPic = dot >= 0 ? pic.Substring(0, dot) : pic;
             print("--------local have ---" + localPic);
-            Sprite mys = Resources.Load<Sprite>(localPic);
+            Sprite sprite = Resources.Load<Sprite>(localPic);
             print("--------check  ---" + filePath);
-            if (mys != null)
+            if (sprite != null)
             {
                 print("--------local have ---" + localPic);
-                img.GetComponent<Image>().sprite = mys;
+                img.GetComponent<Image>().sprite = sprite;
                 ui.showSlefAd();
             }
             else
@@ -152,11 +152,11 @@ public class TestWWW : MonoBehaviour
 
     void testShow()
     {
-        Sprite mys = Resources.Load<Sprite>("ad_04");
+        Sprite sprite = Resources.Load<Sprite>("ad_04");
         print("--------test  ---" + filePath);
-        if (mys != null)
+        if (sprite != null)
         {
-            img.GetComponent<Image>().sprite = mys;
+            img.GetComponent<Image>().sprite = sprite;
             ui.showSlefAd();
         }
     }
@@ -204,17 +204,17 @@ public class TestWWW : MonoBehaviour
         }
         else
         {
-            Texture2D txt2D = www.texture;
+            Texture2D texture = www.texture;
             if (save)
             {
-                byte[] pngData = txt2D.EncodeToPNG();
+                byte[] pngData = texture.EncodeToPNG();
                 File.WriteAllBytes(filePath, pngData);
                 print("------save img");
             }
             // The pivot is the bottom-left corner of the texture.
-            Sprite tempSp = Sprite.Create(txt2D, new Rect(0, 0, txt2D.width, txt2D.height), new Vector2(0, 0));
-            img.GetComponent<Image>().sprite = tempSp;
-            Debug.Log("加载完成" + txt2D.width);
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            img.GetComponent<Image>().sprite = sprite;
+            Debug.Log("加载完成" + texture.width);
             ui.showSlefAd();
         }
     }
