@@ -55,7 +55,7 @@ public class GameCtrl : MonoBehaviour
     private Animator ani;
 
     //角色控制器
-    private CharacterController chat_ctrl;
+    private CharacterController char_ctrl;
 
     public GameObject[] carList; //所有的汽车类型
 
@@ -82,7 +82,7 @@ public class GameCtrl : MonoBehaviour
 
     void Start()
     {
-        chat_ctrl = transform.gameObject.GetComponent<CharacterController>();
+        char_ctrl = transform.gameObject.GetComponent<CharacterController>();
         ani = transform.gameObject.GetComponent<Animator>();
 
         ani.speed = 2f;
@@ -471,7 +471,7 @@ public class GameCtrl : MonoBehaviour
     void OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
     {
         // Turning is only accepted on the ground; otherwise the facing could change during a hop.
-        if (!chat_ctrl.isGrounded)
+        if (!char_ctrl.isGrounded)
         {
             return;
         }
@@ -522,12 +522,12 @@ public class GameCtrl : MonoBehaviour
         }
 
         //如果还在空中
-        if (!chat_ctrl.isGrounded)
+        if (!char_ctrl.isGrounded)
         {
             transform.position = Vector3.MoveTowards(transform.position, endPos, 0.2f);
 
             //如果起跳后已经落地
-            if (chat_ctrl.isGrounded)
+            if (char_ctrl.isGrounded)
             {
                 moveDirection = new Vector3(0, 0, 0);
 
@@ -544,11 +544,11 @@ public class GameCtrl : MonoBehaviour
             }
         }
 
-        if (!chat_ctrl.isGrounded)
+        if (!char_ctrl.isGrounded)
         {
             moveDirection.y -= 0.5f;
         }
-        chat_ctrl.Move(moveDirection * Time.deltaTime);
+        char_ctrl.Move(moveDirection * Time.deltaTime);
     }
 
     /// <summary>
@@ -587,7 +587,7 @@ public class GameCtrl : MonoBehaviour
 
         // canClick lets a landing on a log or a tree count as grounded even when the controller
         // does not report that it is grounded.
-        if (chat_ctrl.isGrounded || canClick){
+        if (char_ctrl.isGrounded || canClick){
             moveDirection = new Vector3(0, 0, 0);
 
             canClick = true;
@@ -652,7 +652,7 @@ public class GameCtrl : MonoBehaviour
         // onto the surface.
         moveDirection.y -= 0.8f;
 
-        chat_ctrl.Move(moveDirection * Time.deltaTime);
+        char_ctrl.Move(moveDirection * Time.deltaTime);
 
         // x and z ease 20% of the remaining gap toward endPos each frame, independent of frame
         // rate.
